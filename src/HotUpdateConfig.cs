@@ -1,3 +1,4 @@
+using Libs;
 using UnityEngine;
 
 namespace HotUpdate

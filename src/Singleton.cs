@@ -1,0 +1,19 @@
+namespace Libs
+{
+	//one shared instance of T, made on first use
+	public class Singleton<T> where T : class, new()
+	{
+		static T instance;
+
+		public static T Instance
+		{
+			get
+			{
+				if (instance == null) {
+					instance = new T ();
+				}
+				return instance;
+			}
+		}
+	}
+}
