@@ -34,6 +34,7 @@ namespace HotUpdate
 				manifest.LoadFromString(requestVersion.text);
 			}else{
 				m_useExternalStore = false;
+				requestVersion.Dispose();
 				return;
 			}
 

@@ -26,7 +26,7 @@ namespace HotUpdate
         public const int iOSBuildNumber = 1;
         public const string iOSVersionName = "1.0.0";
 
-        public const string remoteGateUrl = "http://download.game.example";
+        public const string remoteGateUrl = "https://download.game.example";
         public const string versionConfigFileName = "version.xml";
         public const string ABExtention = ".unity3d";
 
@@ -48,7 +48,7 @@ namespace HotUpdate
             externalStorePath = Application.persistentDataPath ;
 
             //根据不同平台的StreamingAssets适配
-            if (Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.WindowsPlayer)
+            if (Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.OSXPlayer)
             {
 
                 streamingAssetPathUrl = "file:///" + Application.streamingAssetsPath;
@@ -62,7 +62,7 @@ namespace HotUpdate
 
                 externalStorePathUrl =  "file://" + Application.persistentDataPath;
             }
-            else if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.OSXPlayer)
+            else if (Application.platform == RuntimePlatform.IPhonePlayer)
             {
                 //PC上执行要加/
                 streamingAssetPathUrl = "file:///" + Application.dataPath + "/Raw";

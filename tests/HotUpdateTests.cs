@@ -59,7 +59,7 @@ public class HotUpdateTests
 		Assert.Equal ("file:///" + data, config.streamingAssetPathUrl);
 		Assert.Equal ("file:///" + store, config.externalStorePathUrl);
 		Assert.Equal (store, config.externalStorePath);
-		Assert.Equal ("http://download.game.example/version_new.json", config.remoteGateConfigUrl);
+		Assert.Equal ("https://download.game.example/version_new.json", config.remoteGateConfigUrl);
 	}
 
 	[Theory]
@@ -116,7 +116,7 @@ public class HotUpdateTests
 		Application.platform = platform;
 		try {
 			ServerGateInfo info = Gate ("{\"GooglePlay\":{\"resourceVersion\":7}}");
-			Assert.Equal ("http://download.game.example/" + folder + "/7", HotUpdateConfig.Instance.GetDownLoadPathByServerInfo (info));
+			Assert.Equal ("https://download.game.example/" + folder + "/7", HotUpdateConfig.Instance.GetDownLoadPathByServerInfo (info));
 		} finally {
 			Application.platform = RuntimePlatform.WindowsEditor;
 		}
